@@ -1,0 +1,31 @@
+using Sims3.Gameplay.ActorSystems;
+
+namespace Sims3.Gameplay.Objects.Ralvomex
+{
+    /// <summary>
+    /// Laser weapon with the highest damage here; Laser also makes the ammo menu read as intensity.
+    /// </summary>
+    public class Phaser : global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.AbstractScopeWeapon
+    {
+        public override global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.WeaponSetting WeaponSettings
+        {
+            get
+            {
+                global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.WeaponSetting weaponSettings = new global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.WeaponSetting();
+
+                weaponSettings.Damage = 520;
+                weaponSettings.MaximumRange = 80;
+                weaponSettings.MaximumZoom = 0;
+                weaponSettings.Spread = 0.8;
+                weaponSettings.CostPerShot = 0;
+                weaponSettings.IsStealth = false;
+                weaponSettings.WeaponType = global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.WeaponType.Laser;
+                weaponSettings.AmmoTypes = global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.AmmoType.Kill | global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.AmmoType.Stun;
+                // Uses the game's generic carry model rather than the "homework" model the other
+                // weapons name.
+                weaponSettings.CarryModel = CarrySystem.GenericCarryModelName;
+                return weaponSettings;
+            }
+        }
+    }
+}

@@ -1,0 +1,29 @@
+namespace Sims3.Gameplay.Objects.Ralvomex
+{
+    /// <summary>
+    /// Holding these settings in a getter means a fresh object is built on every read, so changes
+    /// to the returned copy do not last.
+    /// </summary>
+    public class Pistol : global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.AbstractScopeWeapon
+    {
+        public override global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.WeaponSetting WeaponSettings
+        {
+			get {
+				global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.WeaponSetting weaponSettings = new global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.WeaponSetting();
+
+				// Cheap single-bullet weapon; it is the only one here that allows suicide.
+				weaponSettings.Damage=100;
+				weaponSettings.MaximumRange=60;
+				weaponSettings.MaximumZoom=0;
+				weaponSettings.Spread=1;
+				weaponSettings.CostPerShot=8;
+				weaponSettings.WeaponType=global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.WeaponType.Projectile;
+				weaponSettings.AmmoTypes=global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.AmmoType.Bullet;
+				weaponSettings.AllowSuicide=true;
+				weaponSettings.CarryModel="homework";
+
+				return weaponSettings;
+			}
+        }
+    }
+}
