@@ -8,7 +8,7 @@ using Sims3.Gameplay.Actors;
 using Sims3.Gameplay.Careers;
 using Sims3.Gameplay.CAS;
 using Sims3.Gameplay.Interfaces;
-using Sims3.Gameplay.Objects.Urnstone;
+using Sims3.Gameplay.Objects;
 using Sims3.Gameplay.Socializing;
 using Sims3.SimIFace;
 using Sims3.UI;
@@ -486,7 +486,7 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Core
             // Excludes dead and sleeping sims, fainting or killing interactions, and the Reaper,
             // matched by localized first and last name. A sim counts as the Reaper only when both
             // names match.
-            return !witness.SimDescription.IsDead && !witness.IsSleeping && (witness.SimDescription.FirstName != StringTable.GetLocalizedString("Gameplay/SimNames/Custom:GrimReaperFirstName") || witness.SimDescription.LastName != StringTable.GetLocalizedString("Gameplay/SimNames/Custom:GrimReaperLastName")) && (witness.CurrentInteraction == null || (!(witness.CurrentInteraction is ISleeping) && !(witness.CurrentInteraction is KillSim) && !(witness.CurrentInteraction is Faint)));
+            return !witness.SimDescription.IsDead && !witness.IsSleeping && (witness.SimDescription.FirstName != StringTable.GetLocalizedString("Gameplay/SimNames/Custom:GrimReaperFirstName") || witness.SimDescription.LastName != StringTable.GetLocalizedString("Gameplay/SimNames/Custom:GrimReaperLastName")) && (witness.CurrentInteraction == null || (!(witness.CurrentInteraction is ISleeping) && !(witness.CurrentInteraction is Urnstone.KillSim) && !(witness.CurrentInteraction is Faint)));
         }
 
         /// <summary>

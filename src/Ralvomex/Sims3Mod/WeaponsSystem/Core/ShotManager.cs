@@ -16,7 +16,7 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Core {
   using Sims3.Gameplay.Utilities;
   using Sims3.SimIFace;
   using Sims3.UI;
-  using Sims3.UI.StyledNotification;
+  using static Sims3.UI.StyledNotification;
   using System;
   using System.Collections.Generic;
   using System.Linq;
@@ -259,7 +259,7 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Core {
           moodManager.SetMoodlets();
         }
         if (weapon.isInDebugMode) {
-          shooter.ShowTNSIfSelectable(sb.ToString(), NotificationStyle.kDebugAlerts, weapon.ObjectId);
+          shooter.ShowTNSIfSelectable(sb.ToString(), NotificationStyle.kDebugAlert, weapon.ObjectId);
         }
       } catch (Exception ex) {
         ExceptionHandler.ShowErrorMessage("ProcessShotObjects", ex);

@@ -3,10 +3,9 @@ using Sims3.Gameplay.Autonomy;
 using Sims3.Gameplay.Core;
 using Sims3.Gameplay.Interactions;
 using Sims3.SimIFace;
-using Sims3.UI.StyledNotification;
+using static Sims3.UI.StyledNotification;
 using Ralvomex.Sims3Mod.WeaponsSystem.Core;
 using Ralvomex.Sims3Mod.WeaponsSystem.Interfaces;
-using Ralvomex.Sims3Mod.WeaponsSystem.Events;
 using Ralvomex.Sims3Mod.WeaponsSystem.Utilities;
 
 namespace Ralvomex.Sims3Mod.WeaponsSystem.Interactions

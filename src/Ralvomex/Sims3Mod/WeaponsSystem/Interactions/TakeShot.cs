@@ -7,7 +7,6 @@ using Sims3.Gameplay.Objects.Appliances;
 using Sims3.SimIFace;
 using Sims3.UI;
 using Ralvomex.Sims3Mod.WeaponsSystem.Core;
-using Ralvomex.Sims3Mod.WeaponsSystem.Events;
 using Ralvomex.Sims3Mod.WeaponsSystem.Interfaces;
 using Ralvomex.Sims3Mod.WeaponsSystem.Utilities;
 

@@ -37,7 +37,6 @@ using Ralvomex;
 using Ralvomex.Sims3Mod.WeaponsSystem.Utilities;
 using Ralvomex.Sims3Mod.WeaponsSystem.Core;
 using Ralvomex.Sims3Mod.WeaponsSystem.Interfaces;
-using Ralvomex.Sims3Mod.WeaponsSystem.WeaponMods;
 
 namespace Ralvomex.Sims3Mod.WeaponsSystem.Interactions
 {

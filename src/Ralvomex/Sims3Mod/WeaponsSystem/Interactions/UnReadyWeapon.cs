@@ -8,7 +8,6 @@ using Sims3.Gameplay.ActorSystems;
 using Ralvomex.Sims3Mod.WeaponsSystem.Utilities;
 using Ralvomex.Sims3Mod.WeaponsSystem.Interfaces;
 using Sims3.Gameplay.Objects.RabbitHoles;
-using Ralvomex.Sims3Mod.WeaponsSystem.Overrides;
 
 namespace Ralvomex.Sims3Mod.WeaponsSystem.Interactions
 {

@@ -6,7 +6,6 @@ using Sims3.Gameplay.Actors;
 using Sims3.Gameplay.Careers;
 using Sims3.Gameplay.CAS;
 using Sims3.Gameplay.Interfaces;
-using Sims3.Gameplay.Objects.Urnstone;
 using Sims3.Gameplay.Socializing;
 using Sims3.UI;
 using System;
@@ -44,7 +43,7 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Utilities
             catch (Exception) { }
         }
 
-        public static void ShowDebugMessage(string title, string message, bool includeStack)
+        public static void ShowDebugMessage(string title, string message, bool includeStack = false)
         {
             if (IsDebugMessageActive)
             {

@@ -1,6 +1,5 @@
 using Sims3.Gameplay.Interfaces;
 using Ralvomex.Sims3Mod.WeaponsSystem.Core;
-using Ralvomex.Sims3Mod.WeaponsSystem.Events;
 using Ralvomex.Sims3Mod.WeaponsSystem.Interfaces;
 
 namespace Sims3.Gameplay.Objects.Ralvomex
