@@ -281,6 +281,7 @@ namespace Ralvomex.Example
                 lines.Add("posture: " + (sim.Posture == null ? "standing" : sim.Posture.GetType().Name) + ", autonomy disabled " + sim.Autonomy.AutonomyDisabledCount
                     + (sim.RightHand == null ? "" : ", carries " + sim.RightHand.ToTooltipString() + " as " + sim.CarryModel));
                 lines.Add("buffs: " + string.Join(", ", sim.BuffManager.Buffs.Select(b => (BuffLabels.TryGetValue((ulong)b.Key, out string label) ? label : ((ulong)b.Key).ToString()) + " " + b.Value.Strength)));
+                lines.Add("queue: " + string.Join(", ", sim.InteractionQueue.InteractionList.Select(i => i.GetType().Name)));
                 lines.Add("relationships: " + string.Join(", ", sim.SocialComponent.Relationships.Select(r => r.Key.SimDescription.FirstName + " " + r.Value)));
                 if (sim.Household != null)
                 {

@@ -192,6 +192,7 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Core {
         base.AddInteraction(TakeShot.Singleton, ObjectBeingCarried);
         base.AddInteraction(CommitSuicide.Singleton, ObjectBeingCarried);
         base.AddInteraction(UnReadyWeapon.Singleton, this.mActor);
+        base.AddInteraction(TakeShotFromSim.Singleton, this.mActor);
         base.PopulateInteractions();
 
       } catch (Exception ex) {
