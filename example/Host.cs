@@ -295,7 +295,7 @@ namespace Ralvomex.Example
                     + (obj.Repairable != null && obj.Repairable.Broken ? ", broken" : "") + (obj.Cleanable != null ? ", " + obj.Cleanable.VisualDirtyState : "")
                     + (obj is TV && ((TV)obj).TurnedOn || obj is Stereo && ((Stereo)obj).TurnedOn || obj is LightGameObject && ((LightGameObject)obj).IsLightOn() ? ", on" : "")
                     + (obj is Urnstone && ((Urnstone)obj).GhostSpawned ? ", ghost spawned" : "") + (obj is Urnstone && ((Urnstone)obj).Fog ? ", fog" : "")
-                    + (obj is InsectJig && ((InsectJig)obj).VfxStopped ? ", effect stopped" : ""));
+                    + (obj is InsectJig && ((InsectJig)obj).VfxStopped ? ", effect stopped" : "") + (obj is Fireworks && ((Fireworks)obj).Launched ? ", launched" : ""));
                 if (weapon != null)
                 {
                     lines.Add("ammo " + weapon.CurrentAmmoType + ", type " + weapon.CurrentWeaponType + ", carry model " + weapon.CurrentCarryModel + ", damage " + weapon.WeaponDamage);

@@ -66,7 +66,7 @@ namespace Sims3.Gameplay.UI
         public static void OpenObjectInventoryForOwner(GameObject owner)
         {
             Responder.Instance.HudModel.SecondaryInventory = owner.InventoryComp.InventoryUIModel;
-            Console.WriteLine("[inventory] " + owner.GetType().Name + ": " + string.Join(" | ", owner.Inventory.Items.Select(o => o is Photograph p ? p.PaintingName : o.GetType().Name)));
+            Console.WriteLine("[inventory] " + owner.ToTooltipString() + ": " + string.Join(" | ", owner.Inventory.Items.Select(o => o is Photograph p ? p.PaintingName : o.GetType().Name)));
         }
     }
 

@@ -58,10 +58,9 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Core {
               bool add = false;
 
               // The box grows with on-screen coverage, so larger or nearer objects are easier to
-              // hit. Note that the Left extent feeds coverageRight and the Right extent feeds
-              // coverageLeft.
-              double coverageRight = halfScreenWidth + (entity.mCoverage * coverageWidthLeft);
-              double coverageLeft = halfScreenWidth - (entity.mCoverage * coverageWidthRight);
+              // hit.
+              double coverageRight = halfScreenWidth + (entity.mCoverage * coverageWidthRight);
+              double coverageLeft = halfScreenWidth - (entity.mCoverage * coverageWidthLeft);
               double coverageTop = halfScreenHeigt + (entity.mCoverage * coverageHeightTop);
               double coverageBottom = halfScreenHeigt - (entity.mCoverage * coverageHeightBottom);
               // The box edge on the target's side of the aim point, used as the reference for 0
@@ -71,10 +70,8 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Core {
               ShotObjectInfo soi;
               if (gameObj is Sim) {
                 soi = new ShotSimInfo(gameObj as Sim);
-                // Only sims are limited by MaximumRange. soi.Distance is tested here before it is
-                // set below, so the test relies on whatever ShotSimInfo computed in its
-                // constructor.
-                if (entity.mCentroid.x > coverageLeft && entity.mCentroid.x < coverageRight && entity.mCentroid.y > coverageBottom && entity.mCentroid.y < coverageTop && soi.Distance <= weapon.WeaponSettings.MaximumRange) {
+                // Only sims are limited by MaximumRange, measured from the shooter.
+                if (entity.mCentroid.x > coverageLeft && entity.mCentroid.x < coverageRight && entity.mCentroid.y > coverageBottom && entity.mCentroid.y < coverageTop && CalculateDistance(gameObj.Position, shooter.Position) <= weapon.WeaponSettings.MaximumRange) {
 				  add = true;
                   objsInShootingArea.Add(soi);
                 }
