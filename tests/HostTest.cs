@@ -38,6 +38,23 @@ namespace Ralvomex.Tests
             return GameHost.PieMenu(sim, Host.Named[target]).Select(entry => GameHost.Label(sim, entry)).ToList();
         }
 
+        /// <summary>Bob readies the weapon labelled w (made of the class given, if any) and shoots at the aim point.</summary>
+        protected void Shoot(string weapon, string aim)
+        {
+            if (weapon != null)
+            {
+                Run("weapon w " + weapon + " Bob");
+            }
+            Run("aim Bob " + aim, "choose Bob w Ready Weapon", "choose Bob w Shoot");
+        }
+
+        protected string Shown(string name)
+        {
+            Output.GetStringBuilder().Clear();
+            Run("show " + name);
+            return Output.ToString().Replace("\r", "");
+        }
+
         public void Dispose()
         {
             Console.SetOut(console);

@@ -21,16 +21,11 @@ namespace Ralvomex.Tests
 
         private string[] Gallery(string weapon) => Host.Get<AbstractScopeWeapon>(weapon).Inventory.Items.Select(p => ((Photograph)p).PaintingName).ToArray();
 
-        private void Shoot(string weapon, string aim, string entry = "Shoot")
-        {
-            Run("weapon " + weapon + " Bob", "aim Bob " + aim, "choose Bob w Ready Weapon", entry == "Shoot" ? "choose Bob w Shoot" : "choose Bob Bob " + entry);
-        }
-
         [Fact]
         public void ShootAndShoot2EachRunOneShootWithTheShooterHiddenOnlyDuringTheGrab()
         {
             Run("sim Al Jones household=Jones pos=0,0,10 room=1");
-            Shoot("w Pistol", "0,0,10");
+            Shoot("Pistol", "0,0,10");
             Run("choose Bob Bob Shoot 2");
             Assert.Equal(2, Regex.Matches(Output.ToString(), "Bob Smith: Shoot done").Count);
             Assert.Equal(2, Gallery("w").Length);
@@ -47,7 +42,7 @@ namespace Ralvomex.Tests
         public void SimsBeyondMaximumRangeAreNotTaken()
         {
             Run("sim Al Jones household=Jones pos=0,0,35 room=1");
-            Shoot("w Shotgun", "0,0,35");
+            Shoot("Shotgun", "0,0,35");
             Assert.Equal(new[] { "Bob missed" }, Gallery("w"));
             Assert.Equal(100f, Energy("Al"));
         }
@@ -57,7 +52,7 @@ namespace Ralvomex.Tests
         {
             // The box reaches further right of the aim point than left of it.
             Run("sim Al Jones household=Jones pos=2,0,10 room=1", "object tv TV pos=0.38,0,10", "object left TV pos=-0.38,0,10");
-            Shoot("w Pistol", "0,0,10");
+            Shoot("Pistol", "0,0,10");
             Assert.Equal(new[] { "Bob shot tv" }, Gallery("w"));
             Assert.Equal(100f, Energy("Al"));
         }
@@ -66,7 +61,7 @@ namespace Ralvomex.Tests
         public void DamageIsHandedOnNearestFirst()
         {
             Run("sim Cy Jones household=Jones pos=0,0,12 room=1 hunger=80", "sim Al Jones household=Jones pos=0,0,10 room=1");
-            Shoot("w MidRangeRifle", "0,0,10");
+            Shoot("MidRangeRifle", "0,0,10");
             Assert.True(Energy("Al") < Energy("Cy"));
             Assert.True(Energy("Cy") < 100f);
         }
@@ -75,44 +70,42 @@ namespace Ralvomex.Tests
         public void KnockOutWeaponStopsAtTheFirstSimItFells()
         {
             Run("sim Al Jones household=Jones pos=0,0,10 room=1", "sim Cy Jones household=Jones pos=0,0,12 room=1");
-            Shoot("w PistolTranqOnly", "0,0,10");
+            Shoot("PistolTranqOnly", "0,0,10");
             Assert.Contains("Al Jones: Faint done", Output.ToString());
             Assert.DoesNotContain("Cy Jones: Faint", Output.ToString());
             Assert.Equal(100f, Energy("Cy"));
         }
 
         [Theory]
-        [InlineData("w Pistol", "object x TV", "x (TV), broken, on")]
-        [InlineData("w Bazooka", "object x GameObject cleanable", "x (GameObject), Dirty")]
-        [InlineData("w Pistol", "object x Fireworks", "x (Fireworks), launched")]
-        [InlineData("w Pistol", "object x Candle", "x (Candle), on")]
-        [InlineData("w Bazooka", "object x GiantBoulder", "x (GiantBoulder), destroyed")]
-        [InlineData("w Pistol", "object x Urnstone", "x (Urnstone), ghost spawned")]
-        [InlineData("w Bazooka", "object x LightGameObject on", "x (LightGameObject), charred")]
-        [InlineData("w Pistol", "object x InsectJig", "x (InsectJig), effect stopped")]
-        [InlineData("w Pistol", "object x Sculpture", "x (Sculpture), charred")]
-        [InlineData("w Pistol", "object x InsectTerrarium", "x (InsectTerrarium), destroyed")]
-        [InlineData("w Pistol", "object x RubberDucky", "x (RubberDucky), destroyed")]
-        [InlineData("w Bazooka", "packs EP3|object x TV", "x (TV), destroyed")]
-        [InlineData("w Taser", "object x GameObject cleanable", "x (GameObject), SemiDirty")]
-        [InlineData("w Taser", "object x TV", "x (TV), on")]
-        [InlineData("w Taser", "object x Stereo on", "x (Stereo)\n")]
-        [InlineData("w Taser", "object x Urnstone repairable", "x (Urnstone), fog")]
-        [InlineData("w Taser", "object x LightGameObject", "x (LightGameObject), on")]
+        [InlineData("Pistol", "object x TV", "x (TV), broken, on")]
+        [InlineData("Bazooka", "object x GameObject cleanable", "x (GameObject), Dirty")]
+        [InlineData("Pistol", "object x Fireworks", "x (Fireworks), launched")]
+        [InlineData("Pistol", "object x Candle", "x (Candle), on")]
+        [InlineData("Bazooka", "object x GiantBoulder", "x (GiantBoulder), destroyed")]
+        [InlineData("Pistol", "object x Urnstone", "x (Urnstone), ghost spawned")]
+        [InlineData("Bazooka", "object x LightGameObject on", "x (LightGameObject), charred")]
+        [InlineData("Pistol", "object x InsectJig", "x (InsectJig), effect stopped")]
+        [InlineData("Pistol", "object x Sculpture", "x (Sculpture), charred")]
+        [InlineData("Pistol", "object x InsectTerrarium", "x (InsectTerrarium), destroyed")]
+        [InlineData("Pistol", "object x RubberDucky", "x (RubberDucky), destroyed")]
+        [InlineData("Bazooka", "packs EP3|object x TV", "x (TV), destroyed")]
+        [InlineData("Taser", "object x GameObject cleanable", "x (GameObject), SemiDirty")]
+        [InlineData("Taser", "object x TV", "x (TV), on")]
+        [InlineData("Taser", "object x Stereo on", "x (Stereo)\n")]
+        [InlineData("Taser", "object x Urnstone repairable", "x (Urnstone), fog")]
+        [InlineData("Taser", "object x LightGameObject", "x (LightGameObject), on")]
         public void ShotObjectsTakeTheEffectOfTheirKind(string weapon, string setup, string shown)
         {
             Run((setup + " pos=0,0,5").Split('|'));
             Shoot(weapon, "0,0,5");
-            Run("show x");
-            Assert.Contains(shown, Output.ToString().Replace("\r", ""));
+            Assert.Contains(shown, Shown("x"));
         }
 
         [Fact]
         public void IncendiaryAmmoSetsADetonatableObjectOnFire()
         {
             Run("packs EP3", "object x TV pos=0,0,5", "weapon w DebugWeapon Bob", "choose Bob w Set Debug Mode On", "choose Bob w Incendiary");
-            Shoot("v Pistol", "0,0,5");
-            Run("choose Bob v Un-Ready Weapon", "choose Bob w Ready Weapon", "choose Bob w Shoot", "show x");
+            Shoot(null, "0,0,5");
             Assert.Contains("x catches fire", Output.ToString());
         }
 
@@ -120,7 +113,7 @@ namespace Ralvomex.Tests
         public void PhotoIsCaptionedAfterTheHitsAndPaidFor()
         {
             Run("sim Al Jones household=Jones pos=0,0,10 room=1 hunger=100", "sim Tod Jones household=Jones age=Toddler pos=0.3,0,12 room=1", "object tv TV pos=4,0,4", "object lamp Candle pos=6,0,6");
-            Shoot("w Pistol", "0,0,10");
+            Shoot("Pistol", "0,0,10");
             Assert.Equal(new[] { "Bob injured Al Jones" }, Gallery("w"));
             Assert.Equal(92, Host.Get<Sim>("Bob").Household.FamilyFunds);
 
@@ -139,15 +132,14 @@ namespace Ralvomex.Tests
         public void DebugModeShowsTheTargets()
         {
             Run("object tv TV pos=0,0,5", "weapon w DebugWeapon Bob", "choose Bob w Set Debug Mode On");
-            Shoot("v Pistol", "0,0,5");
-            Run("choose Bob v Un-Ready Weapon", "choose Bob w Ready Weapon", "choose Bob w Shoot");
+            Shoot(null, "0,0,5");
             Assert.Contains("[kDebugAlert] Bob Smith: 1 objects on line of Fire:\n*tv", Output.ToString().Replace("\r", ""));
         }
 
         [Fact]
         public void KillingGalleryShowsThePhotosAndClearGalleryDestroysThem()
         {
-            Shoot("w Pistol", "0,0,10");
+            Shoot("Pistol", "0,0,10");
             Run("choose Bob Bob Un-Ready Weapon", "choose Bob w Killing Gallery");
             Assert.Contains("[inventory] w: Bob missed", Output.ToString());
             Assert.DoesNotContain("Killing Gallery", Menu("Bob", "w"));
