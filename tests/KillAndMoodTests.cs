@@ -105,7 +105,8 @@ namespace Ralvomex.Tests
         {
             Bob("traits=" + Evil);
             Run("sim Al Jones household=Jones pos=0,0,5 room=1 hunger=10", "sim Kid Jones age=Child pos=5,0,9 room=1",
-                "sim Eve Fox pos=-2,0,-2 room=1 traits=" + Evil, "sim Dee Fox pos=-2,0,2 room=1 traits=" + Detached, "sim Out Side pos=-2,0,0 room=2");
+                "sim Eve Fox pos=-2,0,-2 room=1 traits=" + Evil, "sim Dee Fox pos=-2,0,2 room=1 traits=" + Detached, "sim Out Side pos=-2,0,0 room=2", "sim Ray Fox pos=2,0,-2 room=1");
+            Host.Get<Sim>("Ray").CurrentInteraction = new Sims3.Gameplay.Objects.Urnstone.KillSim();
             Shoot("Pistol", "0,0,5");
             Assert.Contains("buffs: Steamed 20, Delighted 25, Adrenaline 15\n", Shown("Bob"));
             Assert.Contains("buffs: Misery -30, Horrified -60\n  queue: \n  relationships: Bob -40", Shown("Al"));
@@ -113,6 +114,7 @@ namespace Ralvomex.Tests
             Assert.Contains("buffs: Delighted 25, Amused 6\n  queue: \n  relationships: Bob 15", Shown("Eve"));
             Assert.Contains("buffs: \n  queue: \n  relationships: \n", Shown("Dee"));
             Assert.Contains("buffs: \n  queue: \n  relationships: \n", Shown("Out"));
+            Assert.Contains("buffs: \n  queue: \n  relationships: \n", Shown("Ray"));
         }
 
         [Fact]
