@@ -23,17 +23,8 @@ namespace Sims3.Gameplay
 {
     public static class GameStates
     {
-        public static bool SemaphoreTaken;
-
-        public static bool WaitForInteractionStateChangeSemaphore(Sim sim, ExitReason reason)
-        {
-            return SemaphoreTaken = true;
-        }
-
-        public static void ReleaseInteractionStateChangeSemaphore()
-        {
-            SemaphoreTaken = false;
-        }
+        public static bool WaitForInteractionStateChangeSemaphore(Sim sim, ExitReason reason) => true;
+        public static void ReleaseInteractionStateChangeSemaphore() { }
     }
 
     public static class GlobalFunctions
@@ -72,9 +63,8 @@ namespace Sims3.Gameplay.Core
 
     public static class PlumbBob
     {
-        public static bool Visible = true;
-        public static void ShowPlumbBob() => Visible = true;
-        public static void HidePlumbBob() => Visible = false;
+        public static void ShowPlumbBob() { }
+        public static void HidePlumbBob() { }
     }
 
     public static class Queries
@@ -106,39 +96,22 @@ namespace Sims3.Gameplay.EventSystem
 {
     public enum EventTypeId
     {
-        kFallAsleep,
-        kTookPhoto
+        kFallAsleep
     }
 
-    public class Event
-    {
-        public readonly EventTypeId Id;
-        public readonly IActor Actor;
-
-        public Event(EventTypeId id, IActor actor)
-        {
-            Id = id;
-            Actor = actor;
-        }
-    }
+    public class Event { }
 
     public class PhotoEvent : Event
     {
-        public PhotoEvent(Sim sim, Photograph photo) : base(EventTypeId.kTookPhoto, sim) { }
+        public PhotoEvent(Sim sim, Photograph photo) { }
     }
 
     public static class EventTracker
     {
-        public static readonly List<Event> Sent = new List<Event>();
-
-        public static void SendEvent(Event e)
-        {
-            Sent.Add(e);
-        }
+        public static void SendEvent(Event e) { }
 
         public static void SendEvent(EventTypeId id, IActor actor)
         {
-            Sent.Add(new Event(id, actor));
             Console.WriteLine("[event] " + id + " " + (actor as Sim)?.Name);
         }
     }

@@ -62,7 +62,6 @@ namespace Sims3.SimIFace
 
     public enum ExitReason
     {
-        None = 0,
         Finished = 1,
         TimeOut = 2
     }
@@ -84,7 +83,6 @@ namespace Sims3.SimIFace
 
     public enum WorldName
     {
-        Undefined,
         Host
     }
 
