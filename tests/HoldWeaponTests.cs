@@ -67,6 +67,21 @@ namespace Ralvomex.Tests
             Assert.DoesNotContain("Ready Weapon", Menu("Bob", "dbg"));
         }
 
+        private class CustomCarryPistol : Sims3.Gameplay.Objects.Ralvomex.Pistol, ICustomCarryable { }
+
+        [Fact]
+        public void ReadyWeaponPicksUpACustomCarryWeaponOnce()
+        {
+            CustomCarryPistol weapon = new CustomCarryPistol { CatalogName = "custom" };
+            weapon.Inventory = new Inventory(weapon);
+            Bob.Inventory.TryToAdd(weapon);
+            Host.Named["custom"] = weapon;
+            Sims3.StandIn.GameHost.Start(weapon);
+            Run("choose Bob custom Ready Weapon");
+            Assert.Contains("ReadyWeapon done", Output.ToString());
+            Assert.Same(weapon, Bob.GetObjectInRightHand());
+        }
+
         [Fact]
         public void HeldWeaponScreensTheQueue()
         {

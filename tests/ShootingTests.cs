@@ -133,7 +133,9 @@ namespace Ralvomex.Tests
         {
             Run("object tv TV pos=0,0,5", "weapon w DebugWeapon Bob", "choose Bob w Set Debug Mode On");
             Shoot(null, "0,0,5");
-            Assert.Contains("[kDebugAlert] Bob Smith: 1 objects on line of Fire:\n*tv", Output.ToString().Replace("\r", ""));
+            string shown = Output.ToString().Replace("\r", "");
+            Assert.Contains("[kDebugAlert] Bob Smith: Captured 1 Objects:\n*tv", shown);
+            Assert.Contains("\n1 objects on line of Fire:\n*tv", shown);
         }
 
         [Fact]

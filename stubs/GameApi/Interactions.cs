@@ -444,7 +444,10 @@ namespace Sims3.Gameplay.ActorSystems
         public static bool PickUpFromSimInventory(Sim sim, ICarryable carryable)
         {
             GameObject obj = (GameObject)carryable;
-            sim.Inventory.RemoveByForce(obj);
+            if (!sim.Inventory.RemoveByForce(obj))
+            {
+                return false;
+            }
             sim.RightHand = obj;
             obj.Parent = sim;
             sim.CarryStateMachine = new object();

@@ -103,7 +103,7 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Core {
 
         double damage = weapon.WeaponDamage;
         MoodManager moodManager = new MoodManager(shooter, weapon);
-        sb = new StringBuilder();
+        sb.Append("\n");
         sb.Append(objsInShootingArea.Count).Append(" objects on line of Fire:\n");
         foreach (ShotObjectInfo soi in objsInShootingArea) {
           ShotSimInfo m = soi as ShotSimInfo;
@@ -248,8 +248,8 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Core {
             sb.Append("\n  Energy: ").Append(soi.Energy.ToString("0.#")).Append("/").Append(soi.HitPoints.ToString("0.#"));
             sb.Append("\n");
           }
-          // What carries on is the damage minus what this target absorbed. Because Energy can go
-          // below zero, a weak target passes most of the shot through.
+          // What carries on is the damage minus what this target absorbed. Because Energy stops
+          // at zero, a weak target passes most of the shot through.
           damage -= (soi.HitPoints - soi.Energy);
         }
         if (moodManager.Victims.Count > 0) {

@@ -47,15 +47,15 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Interactions
 			{
 				// Maximum priority, so the pickup is not displaced by other queued interactions.
 				SetPriority(InteractionPriorityLevel.Maximum);
-				if (base.Target != null)
+				if (base.Target != null && !(base.Target is ICustomCarryable))
 				{
 					// The posture is set before the pickup, because the carry relies on the
 					// hold-weapon posture.
 					base.Actor.Posture = new HoldWeaponPosture(base.Actor, base.Target);
 					succeeded = CarrySystem.PickUpFromSimInventory(base.Actor, base.Target);
 				}
-				// A weapon that is also ICustomCarryable gets the posture and pickup a second time
-				// through the custom-carry overload. That result overwrites the first.
+				// A weapon that is also ICustomCarryable gets the posture and pickup through the
+				// custom-carry overload instead.
 				if (base.Target is ICustomCarryable)
 				{
 					base.Actor.Posture = new HoldWeaponPosture(base.Actor, base.Target);

@@ -84,11 +84,11 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Interactions
                         {
                             result = firearm.IsBeingCarried(target);
                         }
-                        // When an actor is given, this assignment replaces the carried-weapon
-                        // result. Only actor and target identity, then age, decide availability.
+                        // When an actor is given, it must also be the target: a sim shoots only
+                        // from its own menu.
                         if (a != null)
                         {
-                            result = (a.ObjectId == target.ObjectId);
+                            result = result && (a.ObjectId == target.ObjectId);
                         }
                         // Only Sims of child age or above pass; every younger age is rejected.
                         result = result && target.SimDescription.ChildOrAbove;

@@ -33,8 +33,8 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Utilities
                 string message = ex.GetType().Name + "\n" + ex.Message;
                 Exception ctXer = ex.InnerException;
                 // The loop runs while an inner exception exists and appends each inner exception
-                // to the message.
-                for (int i = 0; ctXer != null || i > 10; ctXer = ctXer.InnerException, i++)
+                // to the message, up to eleven of them.
+                for (int i = 0; ctXer != null && i <= 10; ctXer = ctXer.InnerException, i++)
                 {
                     message += "\n---\n" + ctXer.GetType().Name + "\n" + ctXer.Message;
                 }
