@@ -123,12 +123,7 @@ namespace Ralvomex.Example
                         }
                         break;
                     case "weapon":
-                        AbstractScopeWeapon weapon = (AbstractScopeWeapon)Activator.CreateInstance(typeof(AbstractScopeWeapon).Assembly.GetType("Sims3.Gameplay.Objects.Ralvomex." + t[2], true, true));
-                        weapon.CatalogName = t[1];
-                        weapon.Inventory = new Inventory(weapon);
-                        Get<Sim>(t[3]).Inventory.TryToAdd(weapon);
-                        Named[t[1]] = weapon;
-                        GameHost.Start(weapon);
+                        AddWeapon(t[1], (AbstractScopeWeapon)Activator.CreateInstance(typeof(AbstractScopeWeapon).Assembly.GetType("Sims3.Gameplay.Objects.Ralvomex." + t[2], true, true)), Get<Sim>(t[3]));
                         break;
                     case "aim":
                         CameraController.AimPoints[Get<Sim>(t[1])] = Position(t[2]);
@@ -177,6 +172,16 @@ namespace Ralvomex.Example
             }
             GameHost.Choose(actor, chosen);
             GameHost.RunQueues();
+        }
+
+        /// <summary>Gives the weapon its own inventory (the killing gallery), puts it in the owner's inventory and starts it.</summary>
+        public void AddWeapon(string label, AbstractScopeWeapon weapon, Sim owner)
+        {
+            weapon.CatalogName = label;
+            weapon.Inventory = new Inventory(weapon);
+            owner.Inventory.TryToAdd(weapon);
+            Named[label] = weapon;
+            GameHost.Start(weapon);
         }
 
         private static InteractionInstance QueuedKind(string kind)

@@ -72,11 +72,8 @@ namespace Ralvomex.Tests
         [Fact]
         public void ReadyWeaponPicksUpACustomCarryWeaponOnce()
         {
-            CustomCarryPistol weapon = new CustomCarryPistol { CatalogName = "custom" };
-            weapon.Inventory = new Inventory(weapon);
-            Bob.Inventory.TryToAdd(weapon);
-            Host.Named["custom"] = weapon;
-            Sims3.StandIn.GameHost.Start(weapon);
+            CustomCarryPistol weapon = new CustomCarryPistol();
+            Host.AddWeapon("custom", weapon, Bob);
             Run("choose Bob custom Ready Weapon");
             Assert.Contains("ReadyWeapon done", Output.ToString());
             Assert.Same(weapon, Bob.GetObjectInRightHand());
