@@ -20,28 +20,28 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Interactions
     public class UnReadyWeapon : Interaction<Sim, Sim>
     {
         #region Public Fields
-        public static readonly InteractionDefinition Singleton = (InteractionDefinition) new Definition();
+        public static readonly InteractionDefinition Singleton = new Definition();
         #endregion Public Fields
         
         #region Definitions
         [DoesntRequireTuning]
-        internal sealed class Definition : Sims3.Gameplay.Interactions.InteractionDefinition<Sims3.Gameplay.Actors.Sim, Sims3.Gameplay.Actors.Sim, UnReadyWeapon>
+        internal sealed class Definition : InteractionDefinition<Sim, Sim, UnReadyWeapon>
         {
-            protected override global::Sims3.Gameplay.Interactions.InteractionInstance CreateInstance(ref Sims3.Gameplay.Interactions.InteractionInstanceParameters parameters)
+            protected override InteractionInstance CreateInstance(ref InteractionInstanceParameters parameters)
             {
-                Sims3.Gameplay.Interactions.InteractionInstance interactionInstance = base.CreateInstance(ref parameters);
-                interactionInstance.PosturePreconditions = global::Ralvomex.Sims3Mod.WeaponsSystem.Core.HoldWeaponPosture.GetPreConditions();
+                InteractionInstance interactionInstance = base.CreateInstance(ref parameters);
+                interactionInstance.PosturePreconditions = HoldWeaponPosture.GetPreConditions();
                 return interactionInstance;
             }
 
-            protected override string GetInteractionName(Sims3.Gameplay.Actors.Sim a, Sims3.Gameplay.Actors.Sim target, Sims3.Gameplay.Autonomy.InteractionObjectPair interaction)
+            protected override string GetInteractionName(Sim a, Sim target, InteractionObjectPair interaction)
             {
-                if (Sims3.Gameplay.ActorSystems.PutInInventory.Singleton == null)
-                    return global::Ralvomex.Sims3Mod.WeaponsSystem.Utilities.LocalizationUtils.LocalizeString("Generic", "UnReadyWeapon?", new object[0]);
-                return Sims3.Gameplay.ActorSystems.PutInInventory.Singleton.GetInteractionName((Sims3.Gameplay.Interfaces.IActor)a, (Sims3.Gameplay.Interfaces.IGameObject)target, new Sims3.Gameplay.Autonomy.InteractionObjectPair(Sims3.Gameplay.ActorSystems.PutInInventory.Singleton, (Sims3.Gameplay.Interfaces.IGameObject)target));
+                if (PutInInventory.Singleton == null)
+                    return LocalizationUtils.LocalizeString("Generic", "UnReadyWeapon?");
+                return PutInInventory.Singleton.GetInteractionName(a, target, new InteractionObjectPair(PutInInventory.Singleton, target));
             }
 
-            protected override bool Test(Sims3.Gameplay.Actors.Sim actor, Sims3.Gameplay.Actors.Sim target, bool isAutonomous, ref Sims3.SimIFace.GreyedOutTooltipCallback greyedOutTooltipCallback)
+            protected override bool Test(Sim actor, Sim target, bool isAutonomous, ref GreyedOutTooltipCallback greyedOutTooltipCallback)
             {
                 if (target.InInventory)
                     return false;

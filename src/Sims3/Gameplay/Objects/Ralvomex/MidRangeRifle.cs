@@ -1,15 +1,17 @@
+using Ralvomex.Sims3Mod.WeaponsSystem.Interfaces;
+
 namespace Sims3.Gameplay.Objects.Ralvomex
 {
     /// <summary>
     /// Higher damage and range than the pistol, and two zoom steps.
     /// </summary>
-    public class MidRangeRifle : global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.AbstractScopeWeapon
+    public class MidRangeRifle : AbstractScopeWeapon
     {
-        public override global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.WeaponSetting WeaponSettings
+        public override WeaponSetting WeaponSettings
         {
             get
             {
-                global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.WeaponSetting weaponSettings = new global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.WeaponSetting();
+                WeaponSetting weaponSettings = new WeaponSetting();
 
                 // These values match MidRangeRifleWithSilencer except IsStealth.
                 weaponSettings.Damage = 180;
@@ -17,8 +19,8 @@ namespace Sims3.Gameplay.Objects.Ralvomex
                 weaponSettings.MaximumZoom = 2;
                 weaponSettings.Spread = 1.1;
                 weaponSettings.CostPerShot = 20;
-                weaponSettings.WeaponType = global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.WeaponType.Projectile;
-                weaponSettings.AmmoTypes = global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.AmmoType.Bullet;
+                weaponSettings.WeaponType = WeaponType.Projectile;
+                weaponSettings.AmmoTypes = AmmoType.Bullet;
 
                 return weaponSettings;
             }

@@ -1,15 +1,17 @@
+using Ralvomex.Sims3Mod.WeaponsSystem.Interfaces;
+
 namespace Sims3.Gameplay.Objects.Ralvomex
 {
     /// <summary>
     /// Same numbers as MidRangeRifle, with IsStealth turned on.
     /// </summary>
-    public class MidRangeRifleWithSilencer : global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.AbstractScopeWeapon
+    public class MidRangeRifleWithSilencer : AbstractScopeWeapon
     {
-        public override global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.WeaponSetting WeaponSettings
+        public override WeaponSetting WeaponSettings
         {
             get
             {
-                global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.WeaponSetting weaponSettings = new global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.WeaponSetting();
+                WeaponSetting weaponSettings = new WeaponSetting();
 
                 weaponSettings.Damage = 180;
                 weaponSettings.MaximumRange = 80;
@@ -17,8 +19,8 @@ namespace Sims3.Gameplay.Objects.Ralvomex
                 weaponSettings.Spread = 1.1;
                 weaponSettings.CostPerShot = 20;
                 weaponSettings.IsStealth = true;
-                weaponSettings.WeaponType = global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.WeaponType.Projectile;
-                weaponSettings.AmmoTypes = global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.AmmoType.Bullet;
+                weaponSettings.WeaponType = WeaponType.Projectile;
+                weaponSettings.AmmoTypes = AmmoType.Bullet;
 
                 return weaponSettings;
             }

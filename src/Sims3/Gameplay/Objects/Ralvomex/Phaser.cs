@@ -1,3 +1,4 @@
+using Ralvomex.Sims3Mod.WeaponsSystem.Interfaces;
 using Sims3.Gameplay.ActorSystems;
 
 namespace Sims3.Gameplay.Objects.Ralvomex
@@ -5,13 +6,13 @@ namespace Sims3.Gameplay.Objects.Ralvomex
     /// <summary>
     /// Laser weapon with the highest damage here; Laser also makes the ammo menu read as intensity.
     /// </summary>
-    public class Phaser : global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.AbstractScopeWeapon
+    public class Phaser : AbstractScopeWeapon
     {
-        public override global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.WeaponSetting WeaponSettings
+        public override WeaponSetting WeaponSettings
         {
             get
             {
-                global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.WeaponSetting weaponSettings = new global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.WeaponSetting();
+                WeaponSetting weaponSettings = new WeaponSetting();
 
                 weaponSettings.Damage = 520;
                 weaponSettings.MaximumRange = 80;
@@ -19,8 +20,8 @@ namespace Sims3.Gameplay.Objects.Ralvomex
                 weaponSettings.Spread = 0.8;
                 weaponSettings.CostPerShot = 0;
                 weaponSettings.IsStealth = false;
-                weaponSettings.WeaponType = global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.WeaponType.Laser;
-                weaponSettings.AmmoTypes = global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.AmmoType.Kill | global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.AmmoType.Stun;
+                weaponSettings.WeaponType = WeaponType.Laser;
+                weaponSettings.AmmoTypes = AmmoType.Kill | AmmoType.Stun;
                 // Uses the game's generic carry model rather than the "homework" model the other
                 // weapons name.
                 weaponSettings.CarryModel = CarrySystem.GenericCarryModelName;

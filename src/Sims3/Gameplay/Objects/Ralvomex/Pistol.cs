@@ -1,15 +1,17 @@
+using Ralvomex.Sims3Mod.WeaponsSystem.Interfaces;
+
 namespace Sims3.Gameplay.Objects.Ralvomex
 {
     /// <summary>
     /// Holding these settings in a getter means a fresh object is built on every read, so changes
     /// to the returned copy do not last.
     /// </summary>
-    public class Pistol : global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.AbstractScopeWeapon
+    public class Pistol : AbstractScopeWeapon
     {
-        public override global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.WeaponSetting WeaponSettings
+        public override WeaponSetting WeaponSettings
         {
 			get {
-				global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.WeaponSetting weaponSettings = new global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.WeaponSetting();
+				WeaponSetting weaponSettings = new WeaponSetting();
 
 				// Cheap single-bullet weapon; it is the only one here that allows suicide.
 				weaponSettings.Damage=100;
@@ -17,8 +19,8 @@ namespace Sims3.Gameplay.Objects.Ralvomex
 				weaponSettings.MaximumZoom=0;
 				weaponSettings.Spread=1;
 				weaponSettings.CostPerShot=8;
-				weaponSettings.WeaponType=global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.WeaponType.Projectile;
-				weaponSettings.AmmoTypes=global::Ralvomex.Sims3Mod.WeaponsSystem.Interfaces.AmmoType.Bullet;
+				weaponSettings.WeaponType=WeaponType.Projectile;
+				weaponSettings.AmmoTypes=AmmoType.Bullet;
 				weaponSettings.AllowSuicide=true;
 				weaponSettings.CarryModel="homework";
 
