@@ -146,8 +146,7 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Core {
     }
 
     public override InteractionInstance GetTransition(InteractionInstance interaction) {
-      var obj = base.GetTransition(interaction);
-        return obj;
+      return base.GetTransition(interaction);
     }
 
     public override void OnCancelPosture() {
@@ -205,7 +204,7 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Core {
       ExceptionHandler.ShowDebugMessage("HoldWeaponPosture.RemoveInteractionFromQueue()","RemoveInteractionFromQueue("+instance.GetType().Name+")", true);
       // Only UnReadyWeapon and interactions above Maximum priority may be taken out of the queue
       // while armed.
-      return instance as UnReadyWeapon != null || instance.GetPriority().Level > InteractionPriorityLevel.Maximum;
+      return instance is UnReadyWeapon || instance.GetPriority().Level > InteractionPriorityLevel.Maximum;
     }
 
     public override float Satisfaction(CommodityKind condition, IGameObject target) {

@@ -78,7 +78,7 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Core
 
         private float adrenalineTimeOut {
             get {
-                return (isKillConfirmed ? 120f : 080f) * (isLethalWeapon ? 1f : 0.5f);
+                return (isKillConfirmed ? 120f : 80f) * (isLethalWeapon ? 1f : 0.5f);
             }
         }
 

@@ -52,7 +52,7 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Interactions
 
             if (Target.isInDebugMode)
             {
-                Actor.ShowTNSIfSelectable("Debug mode on!\n Weapon's System v1.3.4", NotificationStyle.kDebugAlert,
+                Actor.ShowTNSIfSelectable("Debug mode on!\n Weapon's System v" + VersionInfo.Version, NotificationStyle.kDebugAlert,
                                             Target.ObjectId);
             }
             return true;

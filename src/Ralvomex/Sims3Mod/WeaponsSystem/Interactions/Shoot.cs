@@ -193,8 +193,7 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Interactions
 						{
 							int amount = base.Target.WeaponSettings.CostPerShot - base.Actor.Household.FamilyFunds;
 							base.Actor.Household.SetFamilyFunds(0);
-							Household household = base.Actor.Household;
-							household.UnpaidBills += amount;
+							base.Actor.Household.UnpaidBills += amount;
 						}
 					}
 					//stores

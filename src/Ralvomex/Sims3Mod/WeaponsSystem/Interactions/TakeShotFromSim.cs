@@ -57,7 +57,7 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Interactions
             protected override InteractionInstance CreateInstance(ref InteractionInstanceParameters parameters)
             {
                 InteractionInstance instance = base.CreateInstance(ref parameters);
-                (instance as TakeShotFromSim).PosturePreconditions = HoldWeaponPosture.GetPreConditions();
+                instance.PosturePreconditions = HoldWeaponPosture.GetPreConditions();
 
                 return instance;
             }

@@ -260,7 +260,7 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Interfaces
                     // is empty. The weapon counts as carried only when it is this same object and
                     // the sim has a carry state machine.
                     GameObject shareGun = carryingSim.GetObjectInRightHand() ?? carryingSim.GetObjectInLeftHand();
-                    return ((shareGun != null) && (shareGun is AbstractScopeWeapon) && ((shareGun as AbstractScopeWeapon).ObjectId == this.ObjectId) && (carryingSim.CarryStateMachine != null));
+                    return ((shareGun != null) && (shareGun is AbstractScopeWeapon) && (shareGun.ObjectId == this.ObjectId) && (carryingSim.CarryStateMachine != null));
                 }
             }
             catch (Exception ex)

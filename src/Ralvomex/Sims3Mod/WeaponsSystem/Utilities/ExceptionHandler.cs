@@ -100,7 +100,7 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Utilities
                 if (i >= numFramesToSkip)
                 {
                     MethodBase method = f.GetMethod();
-                    stackTrace.AppendFormat("\n{0}::{1}", (object)(method.ReflectedType != null ? method.ReflectedType.Name : "???"), (object)method.Name);
+                    stackTrace.AppendFormat("\n{0}::{1}", method.ReflectedType != null ? method.ReflectedType.Name : "???", method.Name);
                 }
                 if (i > 10 + numFramesToSkip)
                 {

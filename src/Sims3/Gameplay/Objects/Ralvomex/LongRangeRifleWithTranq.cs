@@ -22,7 +22,7 @@ namespace Sims3.Gameplay.Objects.Ralvomex
                     CostPerShot = 25,
                     WeaponType = WeaponType.Projectile,
                     AmmoTypes =
-                        (AmmoType)(GameUtils.IsInstalled(EXPANSION_REQUIRED) ? 265 : 9),
+                        GameUtils.IsInstalled(EXPANSION_REQUIRED) ? AmmoType.Bullet | AmmoType.TranqDart | AmmoType.Explosive : AmmoType.Bullet | AmmoType.TranqDart,
                     CarryModel = "guitar"
                 };
             }
