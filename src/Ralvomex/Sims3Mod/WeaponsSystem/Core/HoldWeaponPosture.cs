@@ -83,30 +83,29 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Core {
           // Iterate over a copy, because cancelling below changes the live queue.
           interactions.AddRange(mActor.InteractionQueue.InteractionList);
 
-          foreach (InteractionInstance ii in interactions) {
+          foreach (InteractionInstance interaction in interactions) {
 
-            InteractionInstance iii = ii;
-            bool satisfies = iii.PosturePreconditions != null && iii.PosturePreconditions.Satisfies(this, this.ObjectBeingCarried, (CommodityKind)68107572);
+            bool satisfies = interaction.PosturePreconditions != null && interaction.PosturePreconditions.Satisfies(this, this.ObjectBeingCarried, (CommodityKind)68107572);
 			// Social and terrain interactions are let through even when the posture check fails.
-			satisfies|= (iii.IsSocialInteraction || iii is TerrainInteraction); // Assume these to be OK
-			InteractionPriorityLevel prio = iii.GetPriority().Level;
+			satisfies|= (interaction.IsSocialInteraction || interaction is TerrainInteraction); // Assume these to be OK
+			InteractionPriorityLevel prio = interaction.GetPriority().Level;
 			StringBuilder desc = new StringBuilder();
-			desc.Append(iii.GetType().Name).Append(satisfies?" (satisfies)":"").Append(" - ").Append(prio.ToString());
+			desc.Append(interaction.GetType().Name).Append(satisfies?" (satisfies)":"").Append(" - ").Append(prio.ToString());
 
 			if (!satisfies) {
 				// Interactions above Maximum priority (except UnReadyWeapon) are left alone; the
 				// handler detaches and is not re-added, so the posture stops policing the queue
 				// from here on.
-				if (prio > InteractionPriorityLevel.Maximum && !(iii is UnReadyWeapon)) {
-					ExceptionHandler.ShowDebugMessage("HoldWeaponPosture.ActorQueueChanged()","High-Priority interaction "+iii.GetType().Name+" (unsubscribe)");
+				if (prio > InteractionPriorityLevel.Maximum && !(interaction is UnReadyWeapon)) {
+					ExceptionHandler.ShowDebugMessage("HoldWeaponPosture.ActorQueueChanged()","High-Priority interaction "+interaction.GetType().Name+" (unsubscribe)");
 					desc.Append(" (HighPriority)");
 					mActor.InteractionQueue.QueueChanged -= ActorQueueChangedCallback;
 					break;
-				} else 	if (prio < InteractionPriorityLevel.High || iii is Sim.DeathReaction) {
+				} else 	if (prio < InteractionPriorityLevel.High || interaction is Sim.DeathReaction) {
 						ExceptionHandler.ShowDebugMessage("HoldWeaponPosture.ActorQueueChanged()","Canceling Interaction: \n"+desc.ToString());
 					desc.Append(" (canceled)");
 					mActor.InteractionQueue.QueueChanged -= ActorQueueChangedCallback;
-					mActor.InteractionQueue.CancelInteraction(iii, true);
+					mActor.InteractionQueue.CancelInteraction(interaction, true);
 					mActor.InteractionQueue.QueueChanged += ActorQueueChangedCallback;
 					break;
 				} else {
@@ -117,9 +116,9 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Core {
 			// Sleeping, napping, reading, eating, watching TV and swimming end the weapon hold
 			// completely rather than being cancelled. The handler is detached first so
 			// CancelPosture does not trigger another pass.
-			if (iii is ISleeping || iii is BedNap || 
-				iii is ReadBook || iii is Eat
-				|| iii is TV.WatchTV || iii.GetType().Name=="SwimHere"
+			if (interaction is ISleeping || interaction is BedNap || 
+				interaction is ReadBook || interaction is Eat
+				|| interaction is TV.WatchTV || interaction.GetType().Name=="SwimHere"
 				) {
 				ExceptionHandler.ShowDebugMessage("HoldWeaponPosture.ActorQueueChanged()","Incompatitble Interaction: \n"+desc.ToString()+" (canceling posture)");
 				mActor.InteractionQueue.QueueChanged -= ActorQueueChangedCallback;

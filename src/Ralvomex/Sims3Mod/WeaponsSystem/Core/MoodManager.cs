@@ -70,7 +70,7 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Core
         /// Kill values are larger, and a non-lethal weapon halves them before truncation. Example:
         /// injured with non-lethal gives 10 * 0.5 = 5, while killed with lethal gives 15.
         /// </summary>
-        private int adreanalinerush {
+        private int adrenalineRush {
             get {
                 return (int)Math.Truncate((isKillConfirmed ? 15 : 10) * (isLethalWeapon ? 1 : 0.5));
             }
@@ -235,7 +235,7 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Core
                     }
 
                     if (isLethalWeapon)
-                        Shooter.BuffManager.AddElement(BUFF_ADRENALINE, adreanalinerush, adrenalineTimeOut, killReason);
+                        Shooter.BuffManager.AddElement(BUFF_ADRENALINE, adrenalineRush, adrenalineTimeOut, killReason);
                 }
 
                 bool wasCaught = false;

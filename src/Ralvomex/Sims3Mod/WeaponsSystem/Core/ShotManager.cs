@@ -41,15 +41,15 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Core {
 
           double halfScreenWidth = UIManager.ScreenArea.Width / 2f;
           // The aim point is a little above the screen middle: the 0.95 factor shifts it up 5%.
-          double halfScreenHeigt = UIManager.ScreenArea.Height / 2f * 0.95;
-          Vector2 center = new Vector2((float)halfScreenWidth, (float)halfScreenHeigt);
+          double halfScreenHeight = UIManager.ScreenArea.Height / 2f * 0.95;
+          Vector2 center = new Vector2((float)halfScreenWidth, (float)halfScreenHeight);
 
           // The four extents are asymmetric and scale linearly with Spread, so Spread 0 gives an
           // empty box. For a 1920 px width and Spread 1, coverageWidthLeft = 960*0.38 = 364.8 px.
           double coverageWidthLeft = halfScreenWidth * 0.38 * weapon.WeaponSettings.Spread;
           double coverageWidthRight = halfScreenWidth * 0.47 * weapon.WeaponSettings.Spread;
-          double coverageHeightTop = halfScreenHeigt * 1.85 * weapon.WeaponSettings.Spread;
-          double coverageHeightBottom = halfScreenHeigt * 1.2 * weapon.WeaponSettings.Spread;
+          double coverageHeightTop = halfScreenHeight * 1.85 * weapon.WeaponSettings.Spread;
+          double coverageHeightBottom = halfScreenHeight * 1.2 * weapon.WeaponSettings.Spread;
 
           sb.Append("Captured ").Append(grab.VisibleObjects.Count).Append(" Objects:\n");
           foreach (ScreenGrabEntity entity in grab.VisibleObjects) {
@@ -61,11 +61,11 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Core {
               // hit.
               double coverageRight = halfScreenWidth + (entity.mCoverage * coverageWidthRight);
               double coverageLeft = halfScreenWidth - (entity.mCoverage * coverageWidthLeft);
-              double coverageTop = halfScreenHeigt + (entity.mCoverage * coverageHeightTop);
-              double coverageBottom = halfScreenHeigt - (entity.mCoverage * coverageHeightBottom);
+              double coverageTop = halfScreenHeight + (entity.mCoverage * coverageHeightTop);
+              double coverageBottom = halfScreenHeight - (entity.mCoverage * coverageHeightBottom);
               // The box edge on the target's side of the aim point, used as the reference for 0
               // precision.
-              Vector2 closest = new Vector2((float)(entity.mCentroid.x > halfScreenWidth ? coverageRight : coverageLeft), (float)(entity.mCentroid.y > halfScreenHeigt ? coverageTop : coverageBottom));
+              Vector2 closest = new Vector2((float)(entity.mCentroid.x > halfScreenWidth ? coverageRight : coverageLeft), (float)(entity.mCentroid.y > halfScreenHeight ? coverageTop : coverageBottom));
 
               ShotObjectInfo soi;
               if (gameObj is Sim) {
@@ -106,8 +106,8 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Core {
         sb.Append("\n");
         sb.Append(objsInShootingArea.Count).Append(" objects on line of Fire:\n");
         foreach (ShotObjectInfo soi in objsInShootingArea) {
-          ShotSimInfo m = soi as ShotSimInfo;
-          bool obj = true;
+          ShotSimInfo simInfo = soi as ShotSimInfo;
+          bool unaffected = true;
           // Only a remaining damage above 1 does real harm; otherwise targets take the light
           // effects in the else branch (faint, semi-dirty, toggle).
           if (damage > 1) {
@@ -119,15 +119,15 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Core {
             if (soi.Damage < 0) {
               soi.Damage = 0;
             }
-            obj = false;
+            unaffected = false;
             soi.Energy -= soi.Damage;
             if (soi.Energy <= 0) {
-              if (m != null) {
-                Sim sim = m.ShotSim;
+              if (simInfo != null) {
+                Sim sim = simInfo.ShotSim;
                 if (CanWeaponShootSim(sim, weapon)) {
                   SetSimEnergy(sim, (float)soi.Energy);
                   if (KillSim.Kill(sim, weapon)) {
-                    moodManager.AddVictim(m);
+                    moodManager.AddVictim(simInfo);
                   }
                 }
               } else if ((weapon.CurrentAmmoType == AmmoType.Explosive || weapon.CurrentAmmoType == AmmoType.Incendiary || soi.Damage > soi.HitPoints * 3) && GameUtils.IsInstalled(ProductVersion.EP3) && InventingSkill.IsDetonateable(soi.ShotObject) == IsDetonatableResult.CanBeDetonated) {
@@ -191,17 +191,17 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Core {
               } else if (soi.ShotObject is Sims3.Gameplay.Objects.Insect.Insect || soi.ShotObject is IHazInsect || soi.ShotObject is BubbleBath || soi.ShotObject is RubberDucky || soi.ShotObject is Sims3.Gameplay.Objects.Toys.ToyBoxToy || soi.ShotObject is Sims3.Gameplay.Objects.Toys.PlayCatchObject) {
                 soi.ShotObject.Destroy();
               } else {
-                obj = true;
+                unaffected = true;
               }
             } else {
-              if (m != null) {
-                Sim sim = m.ShotSim;
+              if (simInfo != null) {
+                Sim sim = simInfo.ShotSim;
                 if (CanWeaponShootSim(sim, weapon)) {
                   // Sims that survive faint only below 25 energy, or always with a knock-out
                   // weapon. A knock-out weapon also zeroes the damage, so nothing behind the
                   // target is hurt.
-                  if (m.Energy < 25 || weapon.IsKnockOutWeapon) {
-                    SetSimEnergy(sim, (float)m.Energy);
+                  if (simInfo.Energy < 25 || weapon.IsKnockOutWeapon) {
+                    SetSimEnergy(sim, (float)simInfo.Energy);
                     InteractionPriority priority = new InteractionPriority(InteractionPriorityLevel.Maximum);
                     InteractionInstance interactionInstance = Faint.Singleton.CreateInstance(sim, sim, priority, false, false);
                     sim.InteractionQueue.Add(interactionInstance);
@@ -209,7 +209,7 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Core {
                       damage = 0;
                     }
                   }
-                  moodManager.AddVictim(m);
+                  moodManager.AddVictim(simInfo);
                 }
               } else if (soi.ShotObject.IsCleanable && soi.ShotObject.Cleanable!=null && soi.ShotObject.Cleanable.VisualDirtyState < DirtyState.SemiDirty) {
                 soi.ShotObject.Cleanable.ForceSemiDirty();
@@ -230,17 +230,17 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Core {
               } else if (soi.ShotObject is LightGameObject) {
                 (soi.ShotObject as LightGameObject).SwitchLight(!(soi.ShotObject as LightGameObject).IsLightOn(), false);
               } else {
-                obj = true;
+                unaffected = true;
               }
             }
 
             // Only objects that actually received an effect are returned.
-            if (!obj) {
+            if (!unaffected) {
               processed.Add(soi);
             }
           }
           if (weapon.isInDebugMode) {
-            if (!obj) { sb.Append("*"); }
+            if (!unaffected) { sb.Append("*"); }
             sb.Append(soi.Name);
             sb.Append("\n  Distance: ").Append(soi.Distance.ToString("0.#"));
             sb.Append("\n  Precision: ").Append(soi.Precision.ToString("0.###"));
@@ -289,12 +289,12 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Core {
     /// Maps 0..100 onto the sim's energy range; values of 0 or below pin energy to the minimum.
     /// </summary>
     internal static void SetSimEnergy(Sim sim, float value) {
-      float num = sim.Motives.GetMin(CommodityKind.Energy);
+      float energy = sim.Motives.GetMin(CommodityKind.Energy);
       if (value > 0f) {
-        float num2 = sim.Motives.GetMax(CommodityKind.Energy) - sim.Motives.GetMin(CommodityKind.Energy);
-        num += num2 * (value / 100f);
+        float energyRange = sim.Motives.GetMax(CommodityKind.Energy) - sim.Motives.GetMin(CommodityKind.Energy);
+        energy += energyRange * (value / 100f);
       }
-      sim.Motives.SetValue(CommodityKind.Energy, num);
+      sim.Motives.SetValue(CommodityKind.Energy, energy);
     }
     /// <summary>
     /// Vampires, tomb mummies and SimBots can only be shot with their matching weakness: arrows,

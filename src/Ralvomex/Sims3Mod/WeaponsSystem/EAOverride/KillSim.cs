@@ -21,18 +21,18 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.EAOverride
         /// </summary>
         private static bool MyValidateKill(Sim targetSim)
         {
-            bool flag = true;
+            bool isValidKill = true;
             // Killing the Grim Reaper is allowed only after the player accepts the dialog; every
             // other target goes through the checks below.
             if (targetSim.Service is GrimReaper)
             {
-                flag = AcceptCancelDialog.Show(LocalizationUtils.LocalizeString("Generic","KillDeathWarning"));
+                isValidKill = AcceptCancelDialog.Show(LocalizationUtils.LocalizeString("Generic","KillDeathWarning"));
             }
             else if (targetSim.SimDescription.IsGhost || targetSim.SimDescription.IsDead || targetSim.SimDescription.ToddlerOrBelow || targetSim.InteractionQueue.HasInteractionOfType(Urnstone.KillSim.Singleton) || (ServiceSituation.IsSimOnJob(targetSim) && !targetSim.SimDescription.CanBeKilledOnJob))
             {
-                flag = false;
+                isValidKill = false;
             }
-            return flag;
+            return isValidKill;
         }
 
         /// <summary>
@@ -214,10 +214,10 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.EAOverride
             {
                 return false; // Attempting to kill sim that is already doing automated died animation
             }
-            InteractionInstance IT = Urnstone.KillSim.Singleton.CreateInstance(target, target,
+            InteractionInstance killInteraction = Urnstone.KillSim.Singleton.CreateInstance(target, target,
                 new InteractionPriority(InteractionPriorityLevel.MaxDeath, 0f), false, false);
-            (IT as Urnstone.KillSim).simDeathType = deathType;
-            target.InteractionQueue.Add(IT);
+            (killInteraction as Urnstone.KillSim).simDeathType = deathType;
+            target.InteractionQueue.Add(killInteraction);
 
             return true;
         }

@@ -59,11 +59,11 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Interfaces
                 // value stays None and the check runs again on the next read.
                 if (currentAmmoType == AmmoType.None)
                 {
-                    foreach (AmmoType ty in Enum.GetValues(typeof(AmmoType)))
+                    foreach (AmmoType ammoType in Enum.GetValues(typeof(AmmoType)))
                     {
-                        if (ty != AmmoType.None && ((this.WeaponSettings.AmmoTypes & ty) == ty))
+                        if (ammoType != AmmoType.None && ((this.WeaponSettings.AmmoTypes & ammoType) == ammoType))
                         {
-                            this.currentAmmoType = ty;
+                            this.currentAmmoType = ammoType;
                             break;
                         }
                     }
@@ -259,8 +259,8 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Interfaces
                     // The right hand is checked first; the left hand is only used when the right
                     // is empty. The weapon counts as carried only when it is this same object and
                     // the sim has a carry state machine.
-                    GameObject shareGun = carryingSim.GetObjectInRightHand() ?? carryingSim.GetObjectInLeftHand();
-                    return ((shareGun != null) && (shareGun is AbstractScopeWeapon) && (shareGun.ObjectId == this.ObjectId) && (carryingSim.CarryStateMachine != null));
+                    GameObject heldObject = carryingSim.GetObjectInRightHand() ?? carryingSim.GetObjectInLeftHand();
+                    return ((heldObject != null) && (heldObject is AbstractScopeWeapon) && (heldObject.ObjectId == this.ObjectId) && (carryingSim.CarryStateMachine != null));
                 }
             }
             catch (Exception ex)

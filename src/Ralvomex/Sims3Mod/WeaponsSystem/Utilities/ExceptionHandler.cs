@@ -31,12 +31,12 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Utilities
             {
                 string title = "Error on " + context;
                 string message = ex.GetType().Name + "\n" + ex.Message;
-                Exception ctXer = ex.InnerException;
+                Exception innerException = ex.InnerException;
                 // The loop runs while an inner exception exists and appends each inner exception
                 // to the message, up to eleven of them.
-                for (int i = 0; ctXer != null && i <= 10; ctXer = ctXer.InnerException, i++)
+                for (int i = 0; innerException != null && i <= 10; innerException = innerException.InnerException, i++)
                 {
-                    message += "\n---\n" + ctXer.GetType().Name + "\n" + ctXer.Message;
+                    message += "\n---\n" + innerException.GetType().Name + "\n" + innerException.Message;
                 }
                 ShowDebugMessage(title, message, true);
             }
@@ -56,12 +56,12 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Utilities
                     // dialog that succeeds.
                     if (errorCount > 0)
                     {
-                        string wysiwyg = "";
+                        string pendingText = "";
                         foreach (KeyValuePair<string, string> pair in pendingMessages)
                         {
-                            wysiwyg += pair.Key + "\n\t" + pair.Value + "\n";
+                            pendingText += pair.Key + "\n\t" + pair.Value + "\n";
                         }
-                        SimpleMessageDialog.Show("Pending error Msgs " + errorCount, wysiwyg);
+                        SimpleMessageDialog.Show("Pending error Msgs " + errorCount, pendingText);
                         pendingMessages.Clear();
                         errorCount = 0;
                     }
