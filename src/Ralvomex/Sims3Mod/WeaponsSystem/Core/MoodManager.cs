@@ -490,11 +490,11 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Core
         }
 
         /// <summary>
-        /// The first trait is checked twice; only two traits make a sim evil.
+        /// Only two traits make a sim evil.
         /// </summary>
         private static bool IsEvilSim (Sim sim)
         {
-            return sim.TraitManager.HasElement(TRAIT_BAD) || sim.TraitManager.HasElement(TRAIT_CRUEL) || sim.TraitManager.HasElement(TRAIT_BAD);
+            return sim.TraitManager.HasElement(TRAIT_BAD) || sim.TraitManager.HasElement(TRAIT_CRUEL);
         }
     }
 }

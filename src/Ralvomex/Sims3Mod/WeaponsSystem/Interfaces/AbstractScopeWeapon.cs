@@ -22,7 +22,7 @@ namespace Ralvomex.Sims3Mod.WeaponsSystem.Interfaces
         #region Properties
 
         /// <summary>
-        /// Subclasses in this document return a new instance on each get, so changes to the
+        /// Subclasses return a new instance on each get, so changes to the
         /// returned object are not kept.
         /// </summary>
         public abstract WeaponSetting WeaponSettings
